@@ -1,0 +1,170 @@
+using System;
+using Sage.Instrumenting;
+using Sage.Parser;
+using System.Management;
+
+namespace Sage.Instrumenting.Class
+{
+  	/// <summary>
+  	/// Wraps one instance of the WMI Win32_LogicalFileSecuritySetting class.
+  	/// </summary>
+  	public class Win32_LogicalFileSecuritySetting : BaseWmiObject
+  	{
+        public Win32_LogicalFileSecuritySetting(ManagementObject mo)
+            : base(mo)
+        {
+        }
+
+	     #region Properties
+  		/// <summary>
+        /// The Caption property is a short textual description (one-line string)
+        /// of the object.
+        /// </summary>
+		private string m_caption;
+
+		/// <summary>
+		/// Holds the raw control-flag bits exactly as reported by WMI.
+		/// </summary>
+		private UInt32 m_controlflags;
+
+        /// <summary>
+        /// The Description property provides a textual description of the object,
+        /// which provides information about the security setting.
+        /// </summary>
+		private string m_description;
+
+		private bool m_ownerpermissions;
+
+        /// <summary>
+        /// The Path property indicates the path to which the permissions grant
+        /// or deny permissions.
+        /// </summary>
+		private string m_path;
+
+        /// <summary>
+        /// The SettingID property specifies the identifier by which the SecuritySetting is known.
+        /// </summary>
+		private string m_settingid;
+
+        /// <summary>
+        /// The Caption property is a short textual description (one-line string)
+        /// of the object.
+        /// </summary>
+        [ParseValue()]
+		public string Caption 
+        {
+            get
+            {
+                return m_caption;
+            }
+            set
+            {
+                m_caption = value;
+            }
+        }
+        [ParseValue()]
+		public UInt32 ControlFlags 
+        {
+            get
+            {
+                return m_controlflags;
+            }
+            set
+            {
+                m_controlflags = value;
+            }
+        }
+
+        /// <summary>
+        /// The Description property provides a textual description of the object,
+        /// which provides information about the security setting.
+        /// </summary>
+        [ParseValue()]
+		public string Description 
+        {
+            get
+            {
+                return m_description;
+            }
+            set
+            {
+                m_description = value;
+            }
+        }
+        [ParseValue()]
+		public bool OwnerPermissions 
+        {
+            get
+            {
+                return m_ownerpermissions;
+            }
+            set
+            {
+                m_ownerpermissions = value;
+            }
+        }
+
+        /// <summary>
+        /// The Path property indicates the path to which the permissions grant
+        /// or deny permissions.
+        /// </summary>
+        [ParseValue()]
+		public string Path 
+        {
+            get
+            {
+                return m_path;
+            }
+            set
+            {
+                m_path = value;
+            }
+        }
+
+        /// <summary>
+        /// The SettingID property specifies the identifier by which the SecuritySetting is known.
+        /// </summary>
+        [ParseValue()]
+		public string SettingID 
+        {
+            get
+            {
+                return m_settingid;
+            }
+            set
+            {
+                m_settingid = value;
+            }
+        }
+        #endregion
+
+
+        /// <summary>
+        /// Returns true and sets the descriptor only when the WMI call yields an output object;
+        /// otherwise the descriptor stays null.
+        /// </summary>
+        public bool GetSecurityDescriptor(out ManagementBaseObject descriptor)
+        {
+            descriptor = null;
+            bool preResult = false;
+
+            ManagementBaseObject inParams = null;
+            // The method takes no input values, so a single null entry is passed.
+            object[] methodParams = new object[] { inParams };
+
+            ManagementBaseObject outParams = InvokeMethod("GetSecurityDescriptor", methodParams, out preResult) as ManagementBaseObject;
+
+            if (outParams != null)
+            {
+                // The output object's "Descriptor" property holds the security descriptor as an
+                // embedded WMI object.
+                descriptor = outParams.Properties["Descriptor"].Value as ManagementBaseObject;
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+	}
+}

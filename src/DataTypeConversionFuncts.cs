@@ -1,0 +1,123 @@
+using System;
+using System.Management;
+using Sage.Diagnostics;
+
+namespace Sage.Instrumenting
+{
+	public class DataTypeConversionFuncts
+	{
+        public static string ConvertToString(PropertyData pd)
+        {
+            if (pd != null)
+            {
+                // A null PropertyData yields an empty type string rather than a type name.
+                return ConvertToString(pd.Type, pd.IsArray);
+            }
+
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Takes a CimType enum and returns the C# data type it maps to.
+        /// Information is from msdn.com/library/d/system.management.cimtype.
+        /// </summary>
+        public static string ConvertToString(CimType cimType, bool isArray)
+        {
+            // Any CIM type not listed in the switch falls back to "object".
+            string dataType = "object";
+
+            switch (cimType)
+            {
+                case CimType.Boolean:
+                    dataType = "bool";
+                    break;
+                case CimType.Char16:
+                    dataType = "char";
+                    break;
+                case CimType.DateTime:
+                    dataType = "System.DateTime";
+                    break;
+                case CimType.None:
+                    // CimType.None maps to the bare name "System.Nullable", not to a closed
+                    // nullable type.
+                    dataType = "System.Nullable";
+                    break;
+                case CimType.Object:
+                    dataType = "object";
+                    break;
+                case CimType.Real32:
+                    dataType = "float";
+                    break;
+                case CimType.Real64:
+                    dataType = "double";
+                    break;
+                case CimType.Reference:
+                    // References are kept as their object path string.
+                    dataType = "string";
+                    break;
+                case CimType.SInt16:
+                    dataType = "short";
+                    break;
+                case CimType.SInt32:
+                    dataType = "int";
+                    break;
+                case CimType.SInt64:
+                    dataType = "long";
+                    break;
+                case CimType.SInt8:
+                    dataType = "sbyte";
+                    break;
+                case CimType.String:
+                    dataType = "string";
+                    break;
+                case CimType.UInt16:
+                    dataType = "ushort";
+                    break;
+                case CimType.UInt32:
+                    dataType = "uint";
+                    break;
+                case CimType.UInt64:
+                    dataType = "ulong";
+                    break;
+                case CimType.UInt8:
+                    dataType = "byte";
+                    break;
+                default:
+                    break;
+            }
+
+            // For example, a UInt16 array yields "ushort[]".
+            if (isArray)
+            {
+                dataType += "[]";
+            }
+
+            return dataType;
+        }
+
+        /// <summary>
+        /// Converts a cim type to its corresponding C# type.
+        /// </summary>
+        public static Type ConvertToType(CimType cimType, bool isArray)
+        {
+            // The strings returned are mostly C# keywords such as "int" or "bool", so Type.GetType
+            // finds only the fully qualified ones like "System.DateTime"; for the others it
+            // returns null.
+            string typStr = ConvertToString(cimType, isArray);
+            Type type = typeof(System.Object);
+
+            try
+            {
+                // This overload returns null for a name it does not find, rather than throwing, so
+                // the default of System.Object is replaced with null.
+                type = Type.GetType(typStr);
+            }
+            catch (Exception e)
+            {
+                ErrorTrace.WriteLine(null, string.Format("There was an error converting Cim type {0}: {1}", cimType.ToString(), e.Message));
+            }
+
+            return type;
+        }
+    }
+}
