@@ -7,6 +7,7 @@ namespace Sage.Instrumenting.Class
 	using System.Runtime.InteropServices;
 	
 	using Sage.Parser;
+	using Sage.Instrumenting.Interface;
 	
 	/// <summary>
 	/// Represents an instance of the Windows Management Instrumentation

@@ -3,6 +3,7 @@ using System.Management;
 using System.Text;
 using System.Runtime.InteropServices;
 using Sage.Parser;
+using Sage.Instrumenting.Interface;
 using System.IO;
 
 namespace Sage.Instrumenting.Class
