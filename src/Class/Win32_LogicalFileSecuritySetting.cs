@@ -140,8 +140,8 @@ namespace Sage.Instrumenting.Class
 
 
         /// <summary>
-        /// Returns true and sets the descriptor only when the WMI call yields an output object;
-        /// otherwise the descriptor stays null.
+        /// Returns true and sets the descriptor only when the WMI call hands one back; otherwise
+        /// the descriptor stays null.
         /// </summary>
         public bool GetSecurityDescriptor(out ManagementBaseObject descriptor)
         {
@@ -149,16 +149,18 @@ namespace Sage.Instrumenting.Class
             bool preResult = false;
 
             ManagementBaseObject inParams = null;
-            // The method takes no input values, so a single null entry is passed.
+            // The method's one parameter, Descriptor, is an out parameter: its entry starts null
+            // and the call writes the descriptor into it.
             object[] methodParams = new object[] { inParams };
 
-            ManagementBaseObject outParams = InvokeMethod("GetSecurityDescriptor", methodParams, out preResult) as ManagementBaseObject;
+            // The call returns ReturnValue; the descriptor is in the out parameter's entry.
+            InvokeMethod("GetSecurityDescriptor", methodParams, out preResult);
+            ManagementBaseObject outParams = methodParams[0] as ManagementBaseObject;
 
             if (outParams != null)
             {
-                // The output object's "Descriptor" property holds the security descriptor as an
-                // embedded WMI object.
-                descriptor = outParams.Properties["Descriptor"].Value as ManagementBaseObject;
+                // The descriptor is an embedded WMI object.
+                descriptor = outParams;
                 return true;
             }
             else

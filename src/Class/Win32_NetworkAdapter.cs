@@ -462,9 +462,9 @@ namespace Sage.Instrumenting.Class
 
 			// The method takes no arguments, so null is passed for the argument array.
 			object funcResult = InvokeMethod(mName, null, out success);
-			// True only when the call ran and its return value converts to true; the WMI return
-			// value is converted as it stands, not checked as a status code.
-			return (success && Convert.ToBoolean(funcResult));
+			// True only when the call ran and returned 0, WMI's code for success; any other
+			// code is an error.
+			return (success && !Convert.ToBoolean(funcResult));
 		}
 
 		/// <summary>
@@ -479,9 +479,8 @@ namespace Sage.Instrumenting.Class
 
 			// The method takes no arguments, so null is passed for the argument array.
 			object funcResult = InvokeMethod(mName, null, out success);
-			// True only when the call ran and its return value converts to true; the WMI return
-			// value is converted as it stands.
-			return (success && Convert.ToBoolean(funcResult));
+			// True only when the call ran and returned 0, WMI's code for success.
+			return (success && !Convert.ToBoolean(funcResult));
 		}
 
 
