@@ -22,7 +22,7 @@ namespace Sage.Instrumenting.Class
 		/// <returns>String containing the required "normalized" path.</returns>
 		internal static string GetDriveLetter(string pathOrDriveLetter)
 		{
-			// Adds the colon, the form that matches Win32_CDROMDrive Name values.
+			// Adds the colon, the form that matches Win32_CDROMDrive Drive values.
 			return GetDriveLetter(pathOrDriveLetter, true);
 		}
 		
@@ -53,13 +53,13 @@ namespace Sage.Instrumenting.Class
 					pathOrDriveLetter = pathOrDriveLetter.Substring(0, 2);
 				}
 				// Appends the colon only when missing, e.g. "C" becomes "C:".
-				if (includeVolumeSeparator && !pathOrDriveLetter.EndsWith(Path.VolumeSeparatorChar.ToString()))
+				if (includeVolumeSeparator && !pathOrDriveLetter.EndsWith(":"))
 				{
-					pathOrDriveLetter = pathOrDriveLetter + Path.VolumeSeparatorChar;
+					pathOrDriveLetter = pathOrDriveLetter + ":";
 				}
 				// Strips a trailing colon, e.g. "C:" becomes "C"; a two-character input with no
 				// colon is left untouched.
-				if (!includeVolumeSeparator && pathOrDriveLetter.EndsWith(Path.VolumeSeparatorChar.ToString()))
+				if (!includeVolumeSeparator && pathOrDriveLetter.EndsWith(":"))
 				{
 					pathOrDriveLetter = pathOrDriveLetter.Substring(0, pathOrDriveLetter.Length - 1);
 				}

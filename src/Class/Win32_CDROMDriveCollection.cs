@@ -26,13 +26,13 @@ namespace Sage.Instrumenting.Class
 					return null;
 				}
 				// Normalizes to the letter plus colon, e.g. "d:\\music\\a.mp3" becomes "d:", to
-				// compare with each drive's Name; UNC paths throw ArgumentException here.
+				// compare with each drive's Drive; UNC paths throw ArgumentException here.
 				pathOrDriveLetter = InstrumentingIOFuncts.GetDriveLetter(pathOrDriveLetter);
 				
 				foreach (Win32_CDROMDrive drive in this)
 				{
-					// The match ignores case, so "d:" finds a drive named "D:".
-					if (!string.IsNullOrEmpty(drive.Name) && drive.Name.ToLower() == pathOrDriveLetter.ToLower())
+					// The match ignores case, so "d:" finds the drive whose Drive is "D:".
+					if (!string.IsNullOrEmpty(drive.Drive) && drive.Drive.ToLower() == pathOrDriveLetter.ToLower())
 					{
 						return drive;
 					}
@@ -132,8 +132,8 @@ namespace Sage.Instrumenting.Class
 				if (!String.IsNullOrEmpty(this.SelectedDriveLetter))
 				{
 					// Backslashes and single quotes are escaped so the letter is kept as one WQL
-					// string literal, e.g. "D:" gives Name='D:'.
-					whereClause.Append(String.Format("Name='{0}'", SelectedDriveLetter.Replace("\\", "\\\\").Replace("'", "\\'")));
+					// string literal, e.g. "D:" gives Drive='D:'.
+					whereClause.Append(String.Format("Drive='{0}'", SelectedDriveLetter.Replace("\\", "\\\\").Replace("'", "\\'")));
 				}
 				
 				return whereClause.ToString();

@@ -176,7 +176,7 @@ namespace Sage.Instrumenting.Class
 		{
 			if (this.DriveType == WmiDriveType.CompactDisc || CheckIsCDRom(this.Name))
 			{
-				string driveLetter = GetDriveLetter(true);
+				string driveLetter = GetDriveLetter(false);
 				string driveAlias = string.Format("drive{0}", driveLetter);
 				Win32_LogicalDisk.mciSendString(string.Format("open {0}: type CDAudio alias {1}", driveLetter, driveAlias), null, 0, IntPtr.Zero);
 				Win32_LogicalDisk.mciSendString(string.Format("set {0} door open", driveAlias), null, 0, IntPtr.Zero);
@@ -190,7 +190,7 @@ namespace Sage.Instrumenting.Class
 		{
 			if (this.DriveType == WmiDriveType.CompactDisc || CheckIsCDRom(this.Name))
 			{
-				string driveLetter = GetDriveLetter(true);
+				string driveLetter = GetDriveLetter(false);
 				string driveAlias = string.Format("drive{0}", driveLetter);
 				Win32_LogicalDisk.mciSendString(string.Format("open {0}: type CDAudio alias {1}", driveLetter, driveAlias), null, 0, IntPtr.Zero);
 				Win32_LogicalDisk.mciSendString(string.Format("set {0} door closed", driveAlias), null, 0, IntPtr.Zero);
