@@ -144,6 +144,16 @@ namespace Sage.Instrumenting
             prop.GetterBlock.AddSourceExpressionLine("get { return m_wmiClassName; }");
             wmiCollClass.Properties.Add(prop);
 
+            // The collection queries the namespace the schema was read from, as a verbatim string.
+            FieldElement nsField = new FieldElement("m_wmiNamespace", AccessModifier.Private, DataType.StringDataType);
+            nsField.SetAssignmentExpression(string.Format("@\"{0}\"", wmiNamespace));
+            wmiCollClass.Fields.Add(nsField);
+
+            PropertyElement nsProp = new PropertyElement("NamespacePath", AccessModifier.Protected, DataType.StringDataType);
+            nsProp.SetIsOverriding();
+            nsProp.GetterBlock.AddSourceExpressionLine("get { return m_wmiNamespace; }");
+            wmiCollClass.Properties.Add(nsProp);
+
             return ns;
         }
 
@@ -174,7 +184,7 @@ namespace Sage.Instrumenting
                 wmiClass.Fields.Add(fe);
 
                 PropertyElement pe = new PropertyElement(pd.Name, AccessModifier.Public, fe, PropertyAccessorType.GetAndSet);
-                pe.Attributes.Add("ParseableContentAttribute");
+                pe.Attributes.Add("ParseValue");
                 wmiClass.Properties.Add(pe);
             }
         }
