@@ -269,9 +269,9 @@ namespace Sage.Instrumenting
         }
 
         /// <summary>
-        /// Public instance and static properties, non-public instance fields and public methods are
-        /// scanned. Only members carrying ParseValueAttribute become entries, and the order follows
-        /// the reflection order.
+        /// Public instance and static properties, public and non-public instance fields and public
+        /// methods are scanned. Only members carrying ParseValueAttribute become entries, and the
+        /// order follows the reflection order.
         /// </summary>
         internal static ParseableCollection FindWmiParseableDefs(object wmiObject)
         {
@@ -281,9 +281,9 @@ namespace Sage.Instrumenting
 
             Type type = wmiObject.GetType();
             PropertyInfo[] properties = type.GetProperties();
-            // Non-public fields are included so that private fields marked with ParseValue could
-            // also be bound.
-            FieldInfo[] fields = type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
+            // Public fields (as in MicrosoftIE_Summary) and private fields marked with ParseValue
+            // are bound as well.
+            FieldInfo[] fields = type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
             MethodInfo[] methods = type.GetMethods();
 
             List<MemberInfo> combinedList = new List<MemberInfo>();

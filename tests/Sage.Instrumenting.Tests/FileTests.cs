@@ -1,0 +1,57 @@
+using System.Management;
+using Sage.Instrumenting.Class;
+using Xunit;
+
+namespace Sage.Instrumenting.Tests
+{
+    /// <summary>
+    /// J2 the Internet Explorer summary from its own namespace; J8 a file or folder by path.
+    /// </summary>
+    public class FileTests
+    {
+        public FileTests()
+        {
+            WmiHost.Reset();
+        }
+
+        [Fact]
+        public void InternetExplorerSummaryFieldsAreFilled()
+        {
+            ManagementClass summary = StandIn.Define(@"root\CIMV2\Applications\MicrosoftIE", "MicrosoftIE_Summary",
+                ("Name", CimType.String), ("Version", CimType.String), ("CipherStrength", CimType.UInt32));
+            StandIn.Add(summary, ("Name", "Microsoft Internet Explorer"), ("Version", "11.0.19041.1"), ("CipherStrength", 256));
+
+            MicrosoftIE_SummaryCollection summaries = new MicrosoftIE_SummaryCollection();
+            summaries.Fetch();
+
+            MicrosoftIE_Summary ie = Assert.Single(summaries);
+            Assert.Equal("Microsoft Internet Explorer", ie.Name);
+            Assert.Equal("11.0.19041.1", ie.Version);
+            Assert.Equal(256u, ie.CipherStrength);
+        }
+
+        [Fact]
+        public void FileAndFolderAreFoundByTheirFullPath()
+        {
+            ManagementClass file = StandIn.Define(StandIn.Cimv2, "CIM_DataFile", ("Name", CimType.String), ("FileSize", CimType.UInt64));
+            StandIn.Add(file, ("Name", @"C:\Data\report.txt"), ("FileSize", 2048));
+            StandIn.Add(file, ("Name", @"C:\Data\notes.txt"), ("FileSize", 10));
+            ManagementClass folder = StandIn.Define(StandIn.Cimv2, "Win32_Directory", ("Name", CimType.String), ("FileType", CimType.String));
+            StandIn.Add(folder, ("Name", @"C:\Data"), ("FileType", "File Folder"));
+
+            CIM_DataFileCollection files = new CIM_DataFileCollection(@"C:\Data\report.txt");
+            files.Fetch();
+            Assert.Equal(2048UL, Assert.Single(files).FileSize);
+            Win32_DirectoryCollection folders = new Win32_DirectoryCollection(@"C:\Data");
+            folders.Fetch();
+            Assert.Equal("File Folder", Assert.Single(folders).FileType);
+
+            CIM_DataFileCollection missing = new CIM_DataFileCollection(@"C:\Data\missing.txt");
+            missing.Fetch();
+            Assert.Empty(missing);
+            Win32_DirectoryCollection noFolder = new Win32_DirectoryCollection(@"C:\Nowhere");
+            noFolder.Fetch();
+            Assert.Empty(noFolder);
+        }
+    }
+}
