@@ -31,8 +31,8 @@ namespace Sage.Instrumenting.Class
         /// </summary>
         private ShareType m_type;
         /// <summary>
-        /// Read by IsSupported(ShareAccessMask). Nothing shown here assigns it, so it reads as 0
-        /// unless set elsewhere.
+        /// Read by IsSupported(ShareAccessMask). GetAccessMask assigns it, so it reads as 0 until
+        /// that has been called.
         /// </summary>
         private UInt32 m_supportedAccessMask;
 
@@ -281,7 +281,8 @@ namespace Sage.Instrumenting.Class
             {
                 // Unboxing requires the boxed value to be exactly UInt32. Any other boxed type
                 // throws InvalidCastException.
-                return (UInt32)result;
+                m_supportedAccessMask = (UInt32)result;
+                return m_supportedAccessMask;
             }
             else
             {
@@ -317,8 +318,8 @@ namespace Sage.Instrumenting.Class
         }
 
         /// <summary>
-        /// Tests against m_supportedAccessMask, which is 0 unless assigned, and in that case the
-        /// answer is always false.
+        /// Tests against the mask the last GetAccessMask returned; before that call it is 0, and
+        /// the answer is always false.
         /// </summary>
         public bool IsSupported(ShareAccessMask maskToCheck)
         {

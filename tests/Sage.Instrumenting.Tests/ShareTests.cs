@@ -47,7 +47,9 @@ namespace Sage.Instrumenting.Tests
             Assert.Equal(@"C:\Docs", docs.Path);
             Assert.Equal("Documents", docs.Description);
             Assert.Equal("Disk Drive", docs.GetShareTypeStr());
+            Assert.False(docs.IsSupported(Win32_Share.ShareAccessMask.WriteDAC));
             Assert.Equal(0x1F01FFu, docs.GetAccessMask());
+            Assert.True(docs.IsSupported(Win32_Share.ShareAccessMask.WriteDAC));
             Assert.Contains(docs, shares);
             Assert.Null(shares.CreateShare("Docs", "again", @"C:\Other"));
 
