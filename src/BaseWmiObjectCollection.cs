@@ -111,8 +111,8 @@ namespace Sage.Instrumenting
         }
 
         /// <summary>
-        /// Unlike Fetch, this passes true, so failures are recorded and rethrown, then dropped
-        /// here; errors are still left in the list.
+        /// Unlike Fetch, this passes true, so failures are recorded for GetErrors and not
+        /// rethrown.
         /// </summary>
         public void SafeFetch()
         {
@@ -127,10 +127,6 @@ namespace Sage.Instrumenting
 
         private void fillCollection(bool shouldCatchExceptions)
         {
-            // Runs before the query and outside its try block, so a failure reading the class
-            // fails the whole fetch.
-            fillPropertyNames();
-
             // Old items are removed even when the new query later fails, leaving the collection
             // empty.
             Clear();
@@ -159,6 +155,8 @@ namespace Sage.Instrumenting
 
             try
             {
+                // A failure reading the class is recorded and handled as a failed query is.
+                fillPropertyNames();
                 ObjectQuery query = new ObjectQuery(queryString);
                 ManagementScope scope = 
                     WmiScopeBuilder.CreateScope(
@@ -178,7 +176,7 @@ namespace Sage.Instrumenting
             {
                 // The message is kept for GetErrors whether or not the exception is then rethrown.
                 m_errors.Add(e.Message);
-                if (shouldCatchExceptions)
+                if (!shouldCatchExceptions)
                     throw e;
             }
         }

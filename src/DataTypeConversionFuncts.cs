@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Management;
 using Sage.Diagnostics;
 
@@ -6,6 +7,17 @@ namespace Sage.Instrumenting
 {
 	public class DataTypeConversionFuncts
 	{
+        /// <summary>
+        /// The types that ConvertToString names by their C# keywords.
+        /// </summary>
+        private static readonly Dictionary<string, Type> m_keywordTypes = new Dictionary<string, Type>
+        {
+            { "bool", typeof(bool) }, { "char", typeof(char) }, { "object", typeof(object) },
+            { "float", typeof(float) }, { "double", typeof(double) }, { "string", typeof(string) },
+            { "short", typeof(short) }, { "int", typeof(int) }, { "long", typeof(long) }, { "sbyte", typeof(sbyte) },
+            { "ushort", typeof(ushort) }, { "uint", typeof(uint) }, { "ulong", typeof(ulong) }, { "byte", typeof(byte) }
+        };
+
         public static string ConvertToString(PropertyData pd)
         {
             if (pd != null)
@@ -100,16 +112,16 @@ namespace Sage.Instrumenting
         /// </summary>
         public static Type ConvertToType(CimType cimType, bool isArray)
         {
-            // The strings returned are mostly C# keywords such as "int" or "bool", so Type.GetType
-            // finds only the fully qualified ones like "System.DateTime"; for the others it
-            // returns null.
+            // C# keywords such as "uint" are turned into their full names, such as "System.UInt32",
+            // which Type.GetType finds.
             string typStr = ConvertToString(cimType, isArray);
+            Type keywordType;
+            if (m_keywordTypes.TryGetValue(ConvertToString(cimType, false), out keywordType))
+                typStr = keywordType.FullName + (isArray ? "[]" : string.Empty);
             Type type = typeof(System.Object);
 
             try
             {
-                // This overload returns null for a name it does not find, rather than throwing, so
-                // the default of System.Object is replaced with null.
                 type = Type.GetType(typStr);
             }
             catch (Exception e)

@@ -38,13 +38,9 @@ namespace Sage.Instrumenting.Class
         {
             get
             {
-                // Single quotes are backslash-escaped, because the path is embedded in a quoted
-                // WQL string. For example, O'Brien.txt becomes O\'Brien.txt. Backslashes in the
-                // path are passed through unchanged.
-                string fullPath = m_fullPathToRemoteFile == null ? null : m_fullPathToRemoteFile.Replace("'", "\\'");
-                // The path goes into a single-quoted literal, so the escaping above must happen
-                // first.
-                return string.Format("Name = '{0}'", fullPath);
+                // The path goes into a double-quoted WQL string, where a single quote needs no
+                // escaping; a path cannot hold a double quote.
+                return string.Format("Name = \"{0}\"", m_fullPathToRemoteFile);
             }
         }
 

@@ -84,9 +84,8 @@ namespace Sage.Instrumenting.Class
 
                 if (!String.IsNullOrEmpty(m_sqlServiceName))
                 {
-                    // Backslashes are doubled before quotes are escaped so the added quote escapes
-                    // are not doubled again; e.g. MSSQL$A'B becomes ServiceName='MSSQL$A\'B'.
-                    condition += String.Format(" AND ServiceName='{0}'", m_sqlServiceName.Replace("\\", "\\\\").Replace("'", "\\'"));
+                    // A double-quoted string, so MSSQL$A'B becomes ServiceName="MSSQL$A'B".
+                    condition += String.Format(" AND ServiceName=\"{0}\"", m_sqlServiceName.Replace("\\", "\\\\"));
                 }
 
                 return condition;

@@ -917,9 +917,8 @@ namespace Sage.Instrumenting.Class
 				// WITHIN 3 asks WMI to poll every three seconds, so a disc change can be reported
 				// up to about that late.
 				query.WithinInterval = new TimeSpan(0, 0, 3);
-				// The condition matches every CD-ROM drive on the scope, not only this one, so a
-				// change on any drive raises this instance's event.
-				query.Condition = "TargetInstance ISA 'Win32_CDROMDrive' and TargetInstance.VolumeName != null";
+				// The condition matches this drive only, and both insertion and ejection.
+				query.Condition = string.Format("TargetInstance ISA 'Win32_CDROMDrive' and TargetInstance.Drive = '{0}'", this.Drive);
 				// The watcher uses this object's own scope, so a remote drive is watched on its
 				// own machine.
 				m_eventWatcher = new ManagementEventWatcher(WmiManagementObj.Scope, query);

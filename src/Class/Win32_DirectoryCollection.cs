@@ -27,9 +27,9 @@ namespace Sage.Instrumenting.Class
         {
             get
             {
-                // A null path formats as an empty name, giving Name = ''. Quotes are escaped, so
-                // C:\a'b becomes Name = 'C:\a\'b'.
-                return string.Format("Name = '{0}'", m_fullPathToRemoteFolder == null ? null : m_fullPathToRemoteFolder.Replace("'", "\\'"));
+                // A null path formats as an empty name, giving Name = "". The path goes into a
+                // double-quoted string, so C:\a'b becomes Name = "C:\a'b".
+                return string.Format("Name = \"{0}\"", m_fullPathToRemoteFolder);
             }
         }
 

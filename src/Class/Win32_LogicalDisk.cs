@@ -208,10 +208,9 @@ namespace Sage.Instrumenting.Class
 				WqlEventQuery query = new WqlEventQuery();
 				query.EventClassName = "__InstanceModificationEvent";
 				query.WithinInterval = new TimeSpan(0, 0, 3);
-				// The condition matches on drive type, not on this disk's name, so a change to any
-				// drive of the same type raises this instance's DeviceChanged. Modifications that
-				// leave VolumeName null do not pass the filter.
-				query.Condition = string.Format("TargetInstance ISA 'Win32_LogicalDisk' and TargetInstance.DriveType = {0} and TargetInstance.VolumeName != null", (uint)this.DriveType);
+				// The condition matches this disk's name, so only a change to this disk raises its
+				// DeviceChanged. Modifications that leave VolumeName null do not pass the filter.
+				query.Condition = string.Format("TargetInstance ISA 'Win32_LogicalDisk' and TargetInstance.DriveType = {0} and TargetInstance.Name = '{1}' and TargetInstance.VolumeName != null", (uint)this.DriveType, this.Name);
 				m_eventWatcher = new ManagementEventWatcher(WmiManagementObj.Scope, query);
 
 				m_eventWatcher.EventArrived += new EventArrivedEventHandler(Watcher_EventArrived);

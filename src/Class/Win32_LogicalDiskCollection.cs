@@ -123,9 +123,7 @@ namespace Sage.Instrumenting.Class
 
 		/// <summary>
 		/// Only disks already in the collection are hooked. Calling this again adds the handler a
-		/// second time, so each change is raised twice, although no second watcher is started. Each
-		/// disk's watcher matches every drive of its type, so with two such disks one change can
-		/// arrive twice.
+		/// second time, so each change is raised twice, although no second watcher is started.
 		/// </summary>
 		public void ListenForChange(Win32_LogicalDisk.WmiDriveType driveType)
 		{

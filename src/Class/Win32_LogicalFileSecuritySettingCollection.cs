@@ -15,10 +15,8 @@ namespace Sage.Instrumenting.Class
         {
             get
             {
-                // Single quotes are escaped with a backslash so the path cannot end the WQL string
-                // literal early.
-                string escapedPath = m_fullPath == null ? null : m_fullPath.Replace("'", "\\'");
-                return string.Format("Path = '{0}'", escapedPath);
+                // A double-quoted string, which a single quote in the path cannot end early.
+                return string.Format("Path = \"{0}\"", m_fullPath);
             }
         }
 
@@ -31,7 +29,7 @@ namespace Sage.Instrumenting.Class
         private string m_wmiClassName = "Win32_LogicalFileSecuritySetting";
 
         /// <summary>
-        /// With this constructor the path stays null, so the condition becomes "Path = ''".
+        /// With this constructor the path stays null, so the condition becomes Path = "".
         /// </summary>
         public Win32_LogicalFileSecuritySettingCollection()
             : base()

@@ -487,7 +487,7 @@ namespace Sage.Instrumenting.Class
 
         /// <summary>
         /// Maps the WMI state text, with its spaces, to the enum; null or unmatched text gives
-        /// Unknown. No "Pause Pending" case exists, so PausePending is never returned here.
+        /// Unknown.
         /// </summary>
         public ServiceState State
         {
@@ -514,6 +514,9 @@ namespace Sage.Instrumenting.Class
                         break;
                     case "Paused":
                         svcState = ServiceState.Paused;
+                        break;
+                    case "Pause Pending":
+                        svcState = ServiceState.PausePending;
                         break;
                     case "Unknown":
                         svcState = ServiceState.Unknown;

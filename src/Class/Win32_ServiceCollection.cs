@@ -74,7 +74,7 @@ namespace Sage.Instrumenting.Class
                     //  does exist, it is generally uninteresting, and even if
                     //  it is needed it is not displayed by the Services.msc (Services)
                     //  console and therefore intented to remain somewhat anonymous.
-                    return String.Format("Name='{0}'", WindowsServiceName.Replace("'", "\\'"));
+                    return String.Format("Name=\"{0}\"", WindowsServiceName);
                 }
 
                 return null;

@@ -30,11 +30,6 @@ namespace Sage.Instrumenting.Class
         /// and fall into the default case of GetShareTypeName.
         /// </summary>
         private ShareType m_type;
-        /// <summary>
-        /// Read by IsSupported(ShareAccessMask). GetAccessMask assigns it, so it reads as 0 until
-        /// that has been called.
-        /// </summary>
-        private UInt32 m_supportedAccessMask;
 
         #region ShareAccessMask enum
         /// <summary>
@@ -281,8 +276,7 @@ namespace Sage.Instrumenting.Class
             {
                 // Unboxing requires the boxed value to be exactly UInt32. Any other boxed type
                 // throws InvalidCastException.
-                m_supportedAccessMask = (UInt32)result;
-                return m_supportedAccessMask;
+                return (UInt32)result;
             }
             else
             {
@@ -318,14 +312,14 @@ namespace Sage.Instrumenting.Class
         }
 
         /// <summary>
-        /// Tests against the mask the last GetAccessMask returned; before that call it is 0, and
-        /// the answer is always false.
+        /// Tests against the share's own mask, read with GetAccessMask; when that fails it is 0,
+        /// and the answer is false.
         /// </summary>
         public bool IsSupported(ShareAccessMask maskToCheck)
         {
             checkDeleteStatus();
 
-            return IsSupported(m_supportedAccessMask, maskToCheck);
+            return IsSupported(GetAccessMask(), maskToCheck);
         }
 
         /// <summary>

@@ -37,9 +37,8 @@ namespace Sage.Instrumenting.Class
             {
                 if (!string.IsNullOrEmpty(m_conditionClause))
                 {
-                    // Escapes single quotes so the name cannot end the WQL string early. The name
-                    // O'Brien becomes Name = 'O\'Brien'.
-                    return string.Format("Name = '{0}'", m_conditionClause.Replace("'", "\\'"));
+                    // A double-quoted string, so the name O'Brien becomes Name = "O'Brien".
+                    return string.Format("Name = \"{0}\"", m_conditionClause);
                 }
 
                 // A null or empty name means no condition is supplied.
@@ -103,9 +102,8 @@ namespace Sage.Instrumenting.Class
         {
             try
             {
-                // Built from the class name alone, so it uses the default scope rather than a
-                // remote server.
-                ManagementClass win32Share = new ManagementClass(ClassName);
+                // Built for this collection's machine, where the share is made.
+                ManagementClass win32Share = WmiClassBuilder.BuildManagementClass(NamespacePath, ClassName, MachineName);
 
                 ManagementBaseObject inParams = win32Share.GetMethodParameters("Create");
 
@@ -127,6 +125,7 @@ namespace Sage.Instrumenting.Class
                 {
                     // create & grab from WMI instance
                     Win32_ShareCollection newShare = new Win32_ShareCollection(name);
+                    newShare.MachineName = MachineName;
                     // The new share is queried back by name, so the returned object reflects what
                     // WMI actually created.
                     newShare.SafeFetch();

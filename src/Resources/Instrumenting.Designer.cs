@@ -102,7 +102,7 @@ namespace Sage.Instrumenting.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to PrintQueue.
+        ///   Looks up a localized string similar to Print Queue.
         /// </summary>
         internal static string ShareType_PrintQueue {
             get {

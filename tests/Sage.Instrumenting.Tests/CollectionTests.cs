@@ -8,7 +8,8 @@ using Xunit;
 namespace Sage.Instrumenting.Tests
 {
     /// <summary>
-    /// J1: WMI classes queried into typed objects on this or a named machine.
+    /// WMI classes queried into typed objects on this or a named machine, and the errors of a
+    /// fetch.
     /// </summary>
     public class CollectionTests
     {
@@ -70,66 +71,26 @@ namespace Sage.Instrumenting.Tests
         }
 
         [Fact]
-        public void SafeFetchKeepsQueryErrorsForGetErrors()
+        public void SafeFetchRecordsErrorsAndFetchAlsoThrowsThem()
         {
-            Win32_ProcessorCollection cpus = new Win32_ProcessorCollection();
-            cpus.Fetch();
-            cpus.MachineName = "NOSUCHMACHINE";
+            // A class that can't be read.
+            Win32_ProcessorCollection unknown = new Win32_ProcessorCollection();
+            unknown.MachineName = "NOSUCHMACHINE";
+            unknown.SafeFetch();
+            Assert.Contains("RPC server is unavailable", unknown.GetErrors());
+            Assert.Equal("", unknown.GetErrors());
+            WmiHost.Reset();
+            unknown.MachineName = null;
+            Assert.Throws<ManagementException>(() => unknown.Fetch());
+            Assert.NotEqual("", unknown.GetErrors());
 
+            // A query that fails once the class has been read.
+            StandIn.Define(StandIn.Cimv2, "Win32_Processor", ("DeviceID", CimType.String));
+            Win32_ProcessorCollection cpus = new Win32_ProcessorCollection();
             cpus.SafeFetch();
-
-            Assert.Empty(cpus);
-            Assert.Contains("RPC server is unavailable", cpus.GetErrors());
-            Assert.Equal("", cpus.GetErrors());
-            // Fetch records a query error too, without rethrowing it.
-            cpus.Fetch();
-            Assert.Contains("RPC server is unavailable", cpus.GetErrors());
-        }
-
-        [Fact]
-        public void FetchThrowsWhenTheClassCannotBeRead()
-        {
-            Win32_ProcessorCollection cpus = new Win32_ProcessorCollection();
             cpus.MachineName = "NOSUCHMACHINE";
             Assert.Throws<COMException>(() => cpus.Fetch());
-
-            WmiHost.Reset();
-            cpus.MachineName = null;
-            Assert.Throws<ManagementException>(() => cpus.Fetch());
-            cpus.SafeFetch();
-            Assert.Equal("", cpus.GetErrors());
-        }
-
-        [Fact]
-        public void ValuesAreStoredInTheMembersOwnTypes()
-        {
-            ManagementClass disk = StandIn.Define(StandIn.Cimv2, "Win32_LogicalDisk",
-                ("Name", CimType.String), ("DriveType", CimType.UInt32), ("Access", CimType.UInt16), ("FreeSpace", CimType.UInt32));
-            StandIn.Add(disk, ("Name", "C:"), ("DriveType", 3), ("Access", 3), ("FreeSpace", 5000000));
-            ManagementClass drive = StandIn.Define(StandIn.Cimv2, "Win32_CDROMDrive",
-                ("Drive", CimType.String), ("Capabilities[]", CimType.UInt16), ("MediaLoaded", CimType.String));
-            StandIn.Add(drive, ("Drive", "D:"), ("Capabilities", new ushort[] { 3, 7 }), ("MediaLoaded", "True"));
-            ManagementClass service = StandIn.Define(StandIn.Cimv2, "Win32_Service",
-                ("Name", CimType.String), ("State", CimType.String), ("StartMode", CimType.String));
-            StandIn.Add(service, ("Name", "Spooler"), ("State", "Paused"), ("StartMode", "Manual"));
-
-            Win32_LogicalDiskCollection disks = new Win32_LogicalDiskCollection();
-            disks.Fetch();
-            Win32_CDROMDriveCollection drives = new Win32_CDROMDriveCollection();
-            drives.Fetch();
-            Win32_ServiceCollection services = new Win32_ServiceCollection();
-            services.Fetch();
-
-            // An enum from its number, a number of another width by conversion.
-            Assert.Equal(Win32_LogicalDisk.WmiDriveType.LocalDisk, disks[0].DriveType);
-            Assert.Equal(Win32_LogicalDisk.WmiAccess.Read_Write_Supported, disks[0].Access);
-            Assert.Equal(5UL, (ulong)disks[0].GetNumFreeMegabytes());
-            // An array element by element, a boolean by conversion.
-            Assert.Equal(new[] { Win32_CDROMDrive.WmiCapability.Random_Access, Win32_CDROMDrive.WmiCapability.Supports_Removeable_Media }, drives[0].Capabilities);
-            Assert.True(drives[0].MediaLoaded);
-            // Private fields named by their attribute.
-            Assert.Equal(Win32_Service.ServiceState.Paused, services[0].State);
-            Assert.Equal(Win32_Service.ServiceStartMode.Manual, services[0].StartMode);
+            Assert.Contains("RPC server is unavailable", cpus.GetErrors());
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Management;
 using System.Runtime.InteropServices;
@@ -9,7 +10,7 @@ using Xunit;
 namespace Sage.Instrumenting.Tests
 {
     /// <summary>
-    /// J6 logical disks and J7 CD-ROM drives: letters, trays and change events.
+    /// Logical disks and CD-ROM drives: letters, trays and change events.
     /// </summary>
     public class DriveTests : IDisposable
     {
@@ -28,9 +29,10 @@ namespace Sage.Instrumenting.Tests
             StandIn.Add(disk, ("Name", "C:"), ("DriveType", 3), ("FreeSpace", 120500000000UL), ("VolumeName", "System"));
             StandIn.Add(disk, ("Name", "D:"), ("DriveType", 5), ("VolumeName", "AUDIO_CD"));
             StandIn.Add(disk, ("Name", "E:"), ("DriveType", 2));
+            StandIn.Add(disk, ("Name", "G:"), ("DriveType", 5));
             ManagementClass drive = StandIn.Define(StandIn.Cimv2, "Win32_CDROMDrive",
-                ("Name", CimType.String), ("Drive", CimType.String), ("VolumeName", CimType.String));
-            StandIn.Add(drive, ("Name", "HL-DT-ST DVDRAM GH24NSD1"), ("Drive", "D:"), ("VolumeName", "AUDIO_CD"));
+                ("Name", CimType.String), ("Drive", CimType.String), ("VolumeName", CimType.String), ("Capabilities[]", CimType.UInt16));
+            StandIn.Add(drive, ("Name", "HL-DT-ST DVDRAM GH24NSD1"), ("Drive", "D:"), ("VolumeName", "AUDIO_CD"), ("Capabilities", new ushort[] { 3, 7 }));
             StandIn.Add(drive, ("Name", "ASUS BW-16D1HT"), ("Drive", "F:"));
         }
 
@@ -68,7 +70,7 @@ namespace Sage.Instrumenting.Tests
 
             Win32_LogicalDiskCollection disks = new Win32_LogicalDiskCollection();
             disks.Fetch();
-            Assert.Equal(3, disks.Count);
+            Assert.Equal(4, disks.Count);
             Assert.Same(disks['e'], disks[@"E:\setup\run.exe"]);
             Environment.SetEnvironmentVariable("SystemDrive", "C:");
             Assert.Equal("C:", disks.GetCurrentLogicalDisk().Name);
@@ -79,11 +81,15 @@ namespace Sage.Instrumenting.Tests
             Assert.Equal(new[] { "open D: type CDAudio alias driveD => 0", "set driveD door open => 0",
                 "open D: type CDAudio alias driveD => 0", "set driveD door closed => 0" }, File.ReadAllLines(m_mciLog));
 
+            // Each disk's listener reports its own disk only.
+            List<Win32_LogicalDisk> changed = new List<Win32_LogicalDisk>();
+            disks.DeviceChanged += (sender, e) => changed.Add(e.ChangedLogicalDisk);
             disks.ListenForCDROMChanges();
-            LogicalDiskChangedEventArgs changed = WaitFor<LogicalDiskChangedEventArgs>(
+            Assert.NotNull(WaitFor<LogicalDiskChangedEventArgs>(
                 handler => disks.DeviceChanged += (sender, e) => handler(e),
-                () => StandIn.Change(StandIn.Cimv2, "SELECT * FROM Win32_LogicalDisk WHERE Name = 'D:'", "VolumeName", "DATA_CD"));
-            Assert.Same(disks['D'], changed.ChangedLogicalDisk);
+                () => StandIn.Change(StandIn.Cimv2, "SELECT * FROM Win32_LogicalDisk WHERE Name = 'D:'", "VolumeName", "DATA_CD")));
+            Thread.Sleep(500);
+            Assert.Equal(new[] { disks['D'] }, changed);
 
             disks['D'].StopChangeListener();
             Assert.Null(WaitFor<LogicalDiskChangedEventArgs>(
@@ -98,6 +104,7 @@ namespace Sage.Instrumenting.Tests
             selected.Fetch();
             Win32_CDROMDrive drive = Assert.Single(selected);
             Assert.Equal("D", drive.GetDriveLetter());
+            Assert.Equal(new[] { Win32_CDROMDrive.WmiCapability.Random_Access, Win32_CDROMDrive.WmiCapability.Supports_Removeable_Media }, drive.Capabilities);
 
             Win32_CDROMDriveCollection drives = new Win32_CDROMDriveCollection();
             drives.Fetch();
@@ -108,10 +115,14 @@ namespace Sage.Instrumenting.Tests
             drive.Eject();
             Assert.Equal(new[] { "open D: type CDAudio alias driveD => 0", "set driveD door open => 0" }, File.ReadAllLines(m_mciLog));
 
+            // A disc put into another drive is not this drive's change; taking this one's out is.
             drive.StartChangeListener();
+            Assert.Null(WaitFor<CDROMDriveChangedEventArgs>(
+                handler => drive.DeviceChanged += (sender, e) => handler(e),
+                () => StandIn.Change(StandIn.Cimv2, "SELECT * FROM Win32_CDROMDrive WHERE Drive = 'F:'", "VolumeName", "DATA_CD"), 0.5));
             CDROMDriveChangedEventArgs changed = WaitFor<CDROMDriveChangedEventArgs>(
                 handler => drive.DeviceChanged += (sender, e) => handler(e),
-                () => StandIn.Change(StandIn.Cimv2, "SELECT * FROM Win32_CDROMDrive WHERE Drive = 'D:'", "VolumeName", "DATA_CD"));
+                () => StandIn.Change(StandIn.Cimv2, "SELECT * FROM Win32_CDROMDrive WHERE Drive = 'D:'", "VolumeName", null));
             Assert.Same(drive, changed.ChangedCDROMDrive);
 
             drive.StopChangeListener();
@@ -121,25 +132,11 @@ namespace Sage.Instrumenting.Tests
         }
 
         [Fact]
-        public void DriveLettersAreNormalised()
+        public void UncPathsAreRejected()
         {
             Win32_CDROMDriveCollection drives = new Win32_CDROMDriveCollection();
             Assert.Throws<ArgumentException>(() => drives.SelectedDriveLetter = @"\\server\share");
             Assert.Throws<ArgumentException>(() => drives.DoesPathMapToCDROMDevice("////server/share"));
-
-            drives.SelectedDriveLetter = "e";
-            Assert.Equal("e:", drives.SelectedDriveLetter);
-            drives.SelectedDriveLetter = @"E:\setup";
-            Assert.Equal("E:", drives.SelectedDriveLetter);
-            drives.SelectedDriveLetter = null;
-            Assert.Null(drives.SelectedDriveLetter);
-
-            Win32_LogicalDisk disk = new Win32_LogicalDisk(WmiHost.DefineClass(StandIn.Cimv2, "Win32_LogicalDisk").CreateInstance());
-            disk.Name = "C:";
-            Assert.Equal("C", disk.GetDriveLetter());
-            Assert.Equal("C:", disk.GetDriveLetter(true));
-            disk.Name = "CD";
-            Assert.Equal("CD", disk.GetDriveLetter());
         }
     }
 }

@@ -5,7 +5,7 @@ using Xunit;
 namespace Sage.Instrumenting.Tests
 {
     /// <summary>
-    /// J2 the Internet Explorer summary from its own namespace; J8 a file or folder by path.
+    /// The Internet Explorer summary from its own namespace; a file or folder found by its path.
     /// </summary>
     public class FileTests
     {
@@ -34,24 +34,25 @@ namespace Sage.Instrumenting.Tests
         public void FileAndFolderAreFoundByTheirFullPath()
         {
             ManagementClass file = StandIn.Define(StandIn.Cimv2, "CIM_DataFile", ("Name", CimType.String), ("FileSize", CimType.UInt64));
-            StandIn.Add(file, ("Name", @"C:\Data\report.txt"), ("FileSize", 2048));
-            StandIn.Add(file, ("Name", @"C:\Data\notes.txt"), ("FileSize", 10));
+            StandIn.Add(file, ("Name", @"C:\Users\O'Brien\report.txt"), ("FileSize", 2048));
+            StandIn.Add(file, ("Name", @"C:\Users\O'Brien\notes.txt"), ("FileSize", 10));
             ManagementClass folder = StandIn.Define(StandIn.Cimv2, "Win32_Directory", ("Name", CimType.String), ("FileType", CimType.String));
-            StandIn.Add(folder, ("Name", @"C:\Data"), ("FileType", "File Folder"));
+            StandIn.Add(folder, ("Name", @"C:\Users\O'Brien"), ("FileType", "File Folder"));
+            StandIn.Add(folder, ("Name", @"C:\"), ("FileType", "Local Disk"));
 
-            CIM_DataFileCollection files = new CIM_DataFileCollection(@"C:\Data\report.txt");
+            CIM_DataFileCollection files = new CIM_DataFileCollection(@"C:\Users\O'Brien\report.txt");
             files.Fetch();
             Assert.Equal(2048UL, Assert.Single(files).FileSize);
-            Win32_DirectoryCollection folders = new Win32_DirectoryCollection(@"C:\Data");
+            Win32_DirectoryCollection folders = new Win32_DirectoryCollection(@"C:\Users\O'Brien");
             folders.Fetch();
             Assert.Equal("File Folder", Assert.Single(folders).FileType);
 
-            CIM_DataFileCollection missing = new CIM_DataFileCollection(@"C:\Data\missing.txt");
+            CIM_DataFileCollection missing = new CIM_DataFileCollection(@"C:\Users\O'Brien\missing.txt");
             missing.Fetch();
             Assert.Empty(missing);
-            Win32_DirectoryCollection noFolder = new Win32_DirectoryCollection(@"C:\Nowhere");
-            noFolder.Fetch();
-            Assert.Empty(noFolder);
+            Win32_DirectoryCollection root = new Win32_DirectoryCollection(@"C:\");
+            root.Fetch();
+            Assert.Equal("Local Disk", Assert.Single(root).FileType);
         }
     }
 }

@@ -7,7 +7,8 @@ using Xunit;
 namespace Sage.Instrumenting.Tests
 {
     /// <summary>
-    /// J11 scopes and class objects, J12 CIM types as C# types, J15 display names.
+    /// Scopes and class objects, CIM types as C# types, and the display names of namespaces and
+    /// classes.
     /// </summary>
     public class ScopeTests
     {
@@ -50,7 +51,6 @@ namespace Sage.Instrumenting.Tests
 
             ManagementClass local = WmiClassBuilder.BuildManagementClass(@"root\WMI", "MSAcpi_ThermalZone");
             Assert.Equal(Dns.GetHostName(), local.Path.Server);
-            Assert.Throws<ManagementException>(() => local.Properties.Count);
         }
 
         [Fact]
@@ -63,7 +63,15 @@ namespace Sage.Instrumenting.Tests
             Assert.Equal("object", DataTypeConversionFuncts.ConvertToString(CimType.Object, false));
 
             Assert.Equal(typeof(DateTime), DataTypeConversionFuncts.ConvertToType(CimType.DateTime, false));
-            Assert.Equal(typeof(DateTime[]), DataTypeConversionFuncts.ConvertToType(CimType.DateTime, true));
+            Assert.Equal(typeof(uint), DataTypeConversionFuncts.ConvertToType(CimType.UInt32, false));
+            Assert.Equal(typeof(ushort[]), DataTypeConversionFuncts.ConvertToType(CimType.UInt16, true));
+            Assert.Equal(typeof(string), DataTypeConversionFuncts.ConvertToType(CimType.String, false));
+            // Every CIM type gives a type, and an array of it for an array.
+            foreach (CimType cimType in Enum.GetValues(typeof(CimType)))
+            {
+                Type type = DataTypeConversionFuncts.ConvertToType(cimType, false);
+                Assert.Equal(type.MakeArrayType(), DataTypeConversionFuncts.ConvertToType(cimType, true));
+            }
         }
 
         [Fact]

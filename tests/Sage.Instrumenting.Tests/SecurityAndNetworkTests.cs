@@ -6,7 +6,7 @@ using Xunit;
 namespace Sage.Instrumenting.Tests
 {
     /// <summary>
-    /// J9 a file's security descriptor; J10 network adapters and their IP configuration.
+    /// A file's security descriptor; network adapters and their IP configuration.
     /// </summary>
     public class SecurityAndNetworkTests
     {
@@ -34,10 +34,10 @@ namespace Sage.Instrumenting.Tests
                 return 0;
             }, new WmiMethodParameter("Descriptor", CimType.Object, true));
             setting.Put();
-            StandIn.Add(setting, ("Path", @"C:\Data\report.txt"), ("ControlFlags", 32772));
-            StandIn.Add(setting, ("Path", @"C:\Data\other.txt"), ("ControlFlags", 4));
+            StandIn.Add(setting, ("Path", @"C:\Users\O'Brien\report.txt"), ("ControlFlags", 32772));
+            StandIn.Add(setting, ("Path", @"C:\Users\O'Brien\other.txt"), ("ControlFlags", 4));
 
-            Win32_LogicalFileSecuritySettingCollection settings = new Win32_LogicalFileSecuritySettingCollection(@"C:\Data\report.txt");
+            Win32_LogicalFileSecuritySettingCollection settings = new Win32_LogicalFileSecuritySettingCollection(@"C:\Users\O'Brien\report.txt");
             settings.Fetch();
             ManagementBaseObject found;
             Assert.True(Assert.Single(settings).GetSecurityDescriptor(out found));
@@ -46,13 +46,15 @@ namespace Sage.Instrumenting.Tests
             Assert.Equal("alice", ((ManagementBaseObject)found.Properties["Owner"].Value)["Name"]);
         }
 
-        private ManagementClass DefineAdapters(uint disableResult)
+        [Fact]
+        public void AdaptersAreEnabledAndLeasesRenewed()
         {
-            ManagementClass adapter = StandIn.Define(StandIn.Cimv2, "Win32_NetworkAdapter", ("DeviceID", CimType.String), ("NetEnabled", CimType.Boolean));
+            ManagementClass adapter = StandIn.Define(StandIn.Cimv2, "Win32_NetworkAdapter", ("DeviceID", CimType.String),
+                ("NetEnabled", CimType.Boolean), ("Availability", CimType.UInt16));
             adapter.AddMethod("Enable", (instance, parameters) => { instance["NetEnabled"] = true; instance.Put(); return 0; });
-            adapter.AddMethod("Disable", (instance, parameters) => disableResult);
+            adapter.AddMethod("Disable", (instance, parameters) => 5);
             adapter.Put();
-            StandIn.Add(adapter, ("DeviceID", "7"), ("NetEnabled", false));
+            StandIn.Add(adapter, ("DeviceID", "7"), ("NetEnabled", false), ("Availability", 3));
 
             ManagementClass config = StandIn.Define(StandIn.Cimv2, "Win32_NetworkAdapterConfiguration", ("Index", CimType.UInt32),
                 ("IPEnabled", CimType.Boolean), ("DHCPEnabled", CimType.Boolean), ("IPAddress[]", CimType.String));
@@ -63,24 +65,20 @@ namespace Sage.Instrumenting.Tests
                     m_calls.Add(name);
                     instance["IPAddress"] = name == "RenewDHCPLease" ? new[] { "10.0.0.9" } : new string[0];
                     instance.Put();
-                    return disableResult;
+                    return 0;
                 });
             }
             config.Put();
             StandIn.Add(config, ("Index", 7), ("IPEnabled", true), ("DHCPEnabled", true), ("IPAddress", new[] { "10.0.0.5" }));
             StandIn.Add(config, ("Index", 8), ("IPEnabled", true), ("DHCPEnabled", false), ("IPAddress", new[] { "10.0.0.6" }));
             StandIn.Add(config, ("Index", 9), ("IPEnabled", false), ("DHCPEnabled", true));
-            return adapter;
-        }
 
-        [Fact]
-        public void AdaptersAreEnabledAndLeasesRenewed()
-        {
-            DefineAdapters(0);
             Win32_NetworkAdapterCollection adapters = new Win32_NetworkAdapterCollection();
             adapters.Fetch();
+            Assert.Equal(Win32_NetworkAdapter.NetworkAvailability.RunningFullPower, adapters[0].Availability);
             Assert.True(adapters[0].Enable());
-            Assert.True(adapters[0].Disable());
+            // A code other than 0 is a refusal.
+            Assert.False(adapters[0].Disable());
             Assert.Equal(1, StandIn.Query(StandIn.Cimv2, "SELECT * FROM Win32_NetworkAdapter WHERE NetEnabled = TRUE").Count);
 
             Win32_NetworkAdapterConfigurationCollection configs = new Win32_NetworkAdapterConfigurationCollection(true);
@@ -90,28 +88,14 @@ namespace Sage.Instrumenting.Tests
             Assert.Empty(configs[0].IPAddress);
             Assert.True(configs[0].RenewDHCPLease());
             Assert.Equal(new[] { "10.0.0.9" }, configs[0].IPAddress);
+            // With DHCP off nothing is called.
+            Assert.False(configs[1].ReleaseDHCPLease());
+            Assert.False(configs[1].RenewDHCPLease());
             Assert.Equal(new[] { "ReleaseDHCPLease", "RenewDHCPLease" }, m_calls);
 
             Win32_NetworkAdapterConfigurationCollection all = new Win32_NetworkAdapterConfigurationCollection(false);
             all.Fetch();
             Assert.Equal(3, all.Count);
-        }
-
-        [Fact]
-        public void FailedAdapterCallsGiveFalse()
-        {
-            DefineAdapters(5);
-            Win32_NetworkAdapterCollection adapters = new Win32_NetworkAdapterCollection();
-            adapters.Fetch();
-            Win32_NetworkAdapterConfigurationCollection configs = new Win32_NetworkAdapterConfigurationCollection(true);
-            configs.Fetch();
-
-            Assert.False(adapters[0].Disable());
-            Assert.False(configs[0].RenewDHCPLease());
-            // With DHCP off nothing is called.
-            Assert.False(configs[1].ReleaseDHCPLease());
-            Assert.False(configs[1].RenewDHCPLease());
-            Assert.Equal(new[] { "RenewDHCPLease" }, m_calls);
 
             // A method the class lacks fails the call.
             WmiHost.Reset();

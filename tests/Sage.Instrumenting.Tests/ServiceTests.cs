@@ -6,7 +6,7 @@ using Xunit;
 namespace Sage.Instrumenting.Tests
 {
     /// <summary>
-    /// J3 Windows services found by name and controlled; J4 SQL Server services.
+    /// Windows services found by name and controlled; SQL Server services.
     /// </summary>
     public class ServiceTests
     {
@@ -31,7 +31,7 @@ namespace Sage.Instrumenting.Tests
             }, new WmiMethodParameter("StartMode", CimType.String, false));
             m_service.Put();
             StandIn.Add(m_service, ("Name", "Spooler"), ("State", "Stopped"), ("StartMode", "Manual"), ("AcceptStop", true), ("AcceptPause", true));
-            StandIn.Add(m_service, ("Name", "W32Time"), ("State", "Running"), ("StartMode", "Manual"), ("AcceptStop", false), ("AcceptPause", false));
+            StandIn.Add(m_service, ("Name", "Bob's Time"), ("State", "Running"), ("StartMode", "Manual"), ("AcceptStop", false), ("AcceptPause", false));
         }
 
         private void AddStateMethod(string name, string newState)
@@ -59,7 +59,7 @@ namespace Sage.Instrumenting.Tests
             Win32_ServiceCollection all = new Win32_ServiceCollection();
             all.Fetch();
             Assert.Equal(2, all.Count);
-            Assert.Equal("W32Time", all["w32time"].Name);
+            Assert.Equal("Bob's Time", all["bob's time"].Name);
             Assert.Null(all["Nope"]);
 
             Win32_Service spooler = Fetch("Spooler");
@@ -68,6 +68,9 @@ namespace Sage.Instrumenting.Tests
             Assert.Equal(Win32_Service.ChangeServiceStatus.Success, spooler.PauseService());
             Assert.Equal(Win32_Service.ServiceState.Paused, spooler.State);
             Assert.Equal(Win32_Service.ChangeServiceStatus.Success, spooler.ResumeService());
+            StandIn.Change(StandIn.Cimv2, "SELECT * FROM Win32_Service WHERE Name = 'Spooler'", "State", "Pause Pending");
+            spooler.Refresh();
+            Assert.Equal(Win32_Service.ServiceState.PausePending, spooler.State);
             Assert.Equal(Win32_Service.ChangeServiceStatus.Success, spooler.StopService());
             Assert.Equal(Win32_Service.ServiceState.Stopped, spooler.State);
             Assert.Equal(Win32_Service.ChangeServiceStatus.Success, spooler.ChangeStartMode(Win32_Service.ServiceStartMode.Auto));
@@ -79,7 +82,7 @@ namespace Sage.Instrumenting.Tests
         public void ServiceControlChecksStateAndSupportBeforeCalling()
         {
             Win32_Service spooler = Fetch("Spooler");
-            Win32_Service time = Fetch("W32Time");
+            Win32_Service time = Fetch("Bob's Time");
 
             // Already in the asked state, or not able to: nothing is called.
             Assert.Equal(Win32_Service.ChangeServiceStatus.Success, time.StartService());
@@ -103,7 +106,7 @@ namespace Sage.Instrumenting.Tests
                 ("ServiceName", CimType.String), ("SQLServiceType", CimType.UInt32), ("State", CimType.UInt32), ("Dependencies[]", CimType.String));
             StandIn.Add(sql, ("ServiceName", "MSSQLSERVER"), ("SQLServiceType", 1), ("State", 4), ("Dependencies", new[] { "RpcSs" }));
             StandIn.Add(sql, ("ServiceName", "SQLSERVERAGENT"), ("SQLServiceType", 2), ("State", 4));
-            StandIn.Add(sql, ("ServiceName", @"MSSQL$EXPRESS"), ("SQLServiceType", 1), ("State", 1));
+            StandIn.Add(sql, ("ServiceName", @"MSSQL$O'NEIL"), ("SQLServiceType", 1), ("State", 1));
 
             SqlServiceCollection engines = new SqlServiceCollection();
             engines.Fetch();
@@ -113,7 +116,7 @@ namespace Sage.Instrumenting.Tests
             Assert.Null(engines["SQLSERVERAGENT"]);
 
             SqlServiceCollection express = new SqlServiceCollection();
-            express.SqlServiceName = @"MSSQL$EXPRESS";
+            express.SqlServiceName = @"MSSQL$O'NEIL";
             express.Fetch();
             Assert.Equal(1u, Assert.Single(express).State);
         }
