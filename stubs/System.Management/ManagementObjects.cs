@@ -525,9 +525,6 @@ namespace System.Management
             get { return new PropertyData(m_owner, m_owner.GetPropertyDef(propertyName).Name); }
         }
 
-        /// <summary>The number of properties.</summary>
-        public int Count { get { return m_owner.Definition.Properties.Count; } }
-
         /// <summary>
         /// Host side of the WMI stand-in, on a class being defined: adds a property (replacing one
         /// of the same name) and returns it.
@@ -585,15 +582,6 @@ namespace System.Management
         {
             m_owner = owner;
             m_propertyName = propertyName;
-        }
-
-        /// <summary>Host side of the WMI stand-in: adds a qualifier, replacing one of the same name.</summary>
-        public void Add(string qualifierName, object qualifierValue)
-        {
-            m_owner.OwnDefinition();
-            List<QualifierData> qualifiers = m_owner.GetPropertyDef(m_propertyName).Qualifiers;
-            qualifiers.RemoveAll(q => WmiStore.SameName(q.Name, qualifierName));
-            qualifiers.Add(new QualifierData(qualifierName, qualifierValue));
         }
 
         /// <summary>Enumerates the qualifiers in the order they were added.</summary>

@@ -84,11 +84,6 @@ namespace System.Management
     /// <summary>Credentials and settings of a connection, accepted as given (no authentication here).</summary>
     public class ConnectionOptions
     {
-        // Kept as given and never read: this stand-in does no authentication.
-#pragma warning disable 414
-        private string m_password;
-#pragma warning restore 414
-
         /// <summary>Default options.</summary>
         public ConnectionOptions()
         {
@@ -108,8 +103,8 @@ namespace System.Management
         /// <summary>The authority, such as NTLMdomain:DOMAIN.</summary>
         public string Authority { get; set; }
 
-        /// <summary>The password; it can be set, not read.</summary>
-        public string Password { set { m_password = value; } }
+        /// <summary>The password; it can be set, not read, and is dropped: this stand-in does no authentication.</summary>
+        public string Password { set { } }
 
         /// <summary>Whether privileges are enabled.</summary>
         public bool EnablePrivileges { get; set; }

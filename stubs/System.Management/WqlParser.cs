@@ -58,7 +58,7 @@ namespace System.Management
         }
     }
 
-    /// <summary>A condition: AND, OR, NOT, a comparison (IS [NOT] NULL is one) or ISA.</summary>
+    /// <summary>A condition: AND, a comparison (=, <> or !=) or ISA.</summary>
     internal sealed class WqlExpression
     {
         internal string Operator;
@@ -87,10 +87,6 @@ namespace System.Management
             {
                 case "AND":
                     return Left.Evaluate(row) && Right.Evaluate(row);
-                case "OR":
-                    return Left.Evaluate(row) || Right.Evaluate(row);
-                case "NOT":
-                    return !Left.Evaluate(row);
                 case "ISA":
                     ManagementBaseObject embedded = First.GetValue(row) as ManagementBaseObject;
                     return embedded != null && WmiStore.SameName(embedded.Definition.Name, (string)Second.Constant);
@@ -99,22 +95,12 @@ namespace System.Management
             object second = Second.GetValue(row);
             if (First.IsNull || Second.IsNull)
             {
-                // = NULL (and IS NULL) tests for null; <> NULL, != NULL (and IS NOT NULL) for a value.
+                // = NULL tests for null; <> NULL and != NULL for a value.
                 bool isNull = (First.IsNull ? second : first) == null;
-                if (Operator == "=")
-                    return isNull;
-                return (Operator == "<>" || Operator == "!=") && !isNull;
+                return Operator == "=" ? isNull : !isNull;
             }
             int? order = Compare(first, second);
-            switch (Operator)
-            {
-                case "=": return order == 0;
-                case "<": return order < 0;
-                case ">": return order > 0;
-                case "<=": return order <= 0;
-                case ">=": return order >= 0;
-                default: return order != null && order != 0;
-            }
+            return Operator == "=" ? order == 0 : order != null && order != 0;
         }
 
         /// <summary>
@@ -188,13 +174,13 @@ namespace System.Management
     internal sealed class WqlParser
     {
         private static readonly string[] m_keywords =
-            { "SELECT", "FROM", "WHERE", "AND", "OR", "NOT", "IS", "ISA", "NULL", "TRUE", "FALSE" };
+            { "SELECT", "FROM", "WHERE", "AND", "ISA", "NULL", "TRUE", "FALSE" };
 
-        /// <summary>One token after optional white space: a quoted string, a number, a name, an operator or ( ) * ,.</summary>
+        /// <summary>One token after optional white space: a quoted string, a number, a name, an operator or *.</summary>
         private static readonly Regex m_token = new Regex(@"\G\s*((?<s>'(?:\\.|[^'\\])*'|""(?:\\.|[^""\\])*"")|" +
-            @"(?<d>[-+]?\d(?:[eE][-+]|[\w.])*)|(?<n>[A-Za-z_][\w.]*)|(?<o><=|>=|<>|!=|[=<>])|[()*,])");
+            @"(?<d>[-+]?\d(?:[eE][-+]|[\w.])*)|(?<n>[A-Za-z_][\w.]*)|(?<o><>|!=|=)|\*)");
 
-        /// <summary>Token kinds: n name, s string, d number, o operator, ( ) * , and e for the end.</summary>
+        /// <summary>Token kinds: n name, s string, d number, o operator, * and e for the end.</summary>
         private readonly List<char> m_kinds = new List<char>();
         private readonly List<string> m_texts = new List<string>();
         private readonly List<object> m_values = new List<object>();
@@ -216,7 +202,7 @@ namespace System.Management
             if (select.ClassName.Contains("."))
                 throw Invalid();
             if (parser.TakeKeyword("WHERE"))
-                select.Where = parser.ParseOr();
+                select.Where = parser.ParseAnd();
             parser.Expect('e');
             return select;
         }
@@ -225,7 +211,7 @@ namespace System.Management
         internal static WqlExpression ParseCondition(string text)
         {
             WqlParser parser = new WqlParser(text);
-            WqlExpression condition = parser.ParseOr();
+            WqlExpression condition = parser.ParseAnd();
             parser.Expect('e');
             return condition;
         }
@@ -292,41 +278,18 @@ namespace System.Management
             return name;
         }
 
-        private WqlExpression ParseOr()
-        {
-            WqlExpression left = ParseAnd();
-            while (TakeKeyword("OR"))
-                left = new WqlExpression { Operator = "OR", Left = left, Right = ParseAnd() };
-            return left;
-        }
-
         private WqlExpression ParseAnd()
         {
-            WqlExpression left = ParseNot();
+            WqlExpression left = ParseComparison();
             while (TakeKeyword("AND"))
-                left = new WqlExpression { Operator = "AND", Left = left, Right = ParseNot() };
+                left = new WqlExpression { Operator = "AND", Left = left, Right = ParseComparison() };
             return left;
         }
 
-        private WqlExpression ParseNot()
+        private WqlExpression ParseComparison()
         {
-            if (TakeKeyword("NOT"))
-                return new WqlExpression { Operator = "NOT", Left = ParseNot() };
-            if (m_kinds[m_position] == '(')
-            {
-                m_position++;
-                WqlExpression inner = ParseOr();
-                Expect(')');
-                return inner;
-            }
             WqlExpression comparison = new WqlExpression { First = ParseOperand() };
-            if (TakeKeyword("IS"))
-            {
-                comparison.Operator = TakeKeyword("NOT") ? "<>" : "=";
-                ExpectKeyword("NULL");
-                comparison.Second = new WqlOperand { IsNull = true };
-            }
-            else if (TakeKeyword("ISA"))
+            if (TakeKeyword("ISA"))
             {
                 comparison.Operator = "ISA";
                 comparison.Second = new WqlOperand { Constant = m_kinds[m_position] == 's' ? Expect('s') : ExpectName() };

@@ -1,8 +1,8 @@
 /*
  * Stand-in for winmm.dll's mciSendStringA, the Windows multimedia call that moves a CD tray.
- * winmm.dll exists only on Windows, and this machine has no CD drive, so this small library
- * takes its place: built as libwinmm.dll.so beside the programs that load it, where .NET's
- * DllImport("winmm.dll") finds it. It understands the two commands its callers send:
+ * It stands in where winmm.dll doesn't exist (off Windows): built as libwinmm.dll.so beside
+ * the programs that load it, where .NET's DllImport("winmm.dll") finds it. It understands the
+ * two commands its callers send:
  *   open X: type CDAudio alias A   opens drive X under alias A
  *   set A door open|closed         moves the tray of the drive opened as A
  * It returns 0, or an MCI error number for an unknown alias or a command it can't read.

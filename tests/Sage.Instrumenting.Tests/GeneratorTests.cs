@@ -8,8 +8,8 @@ using Xunit;
 namespace Sage.Instrumenting.Tests
 {
     /// <summary>
-    /// J13 the C# source of a wrapper for any WMI class; J14 any WMI class read into a data set
-    /// through a wrapper generated and compiled at run time.
+    /// The C# source of a wrapper for any WMI class; any WMI class read into a data set through
+    /// a wrapper generated and compiled at run time.
     /// </summary>
     public class GeneratorTests
     {
