@@ -50,9 +50,8 @@ namespace Sage.Instrumenting
                     dataType = "System.DateTime";
                     break;
                 case CimType.None:
-                    // CimType.None maps to the bare name "System.Nullable", not to a closed
-                    // nullable type.
-                    dataType = "System.Nullable";
+                    // A property of no given type can hold any value.
+                    dataType = "object";
                     break;
                 case CimType.Object:
                     dataType = "object";

@@ -156,13 +156,13 @@ namespace Sage.Instrumenting
         }
 
         /// <summary>
-        /// A property counts as read-only unless it has the write qualifier and neither read nor
-        /// key. A property that is marked both read and write is therefore treated as read-only.
+        /// A property counts as read-only unless it has the write qualifier and not the key
+        /// qualifier. A property that is marked both read and write is writable.
         /// </summary>
         internal static bool IsReadOnlyProperty(PropertyData data)
         {
             bool isWriteable = false;
-            bool isReadOrKey = false;
+            bool isKey = false;
             string qName = "";
             foreach (QualifierData qualifier in data.Qualifiers)
             {
@@ -171,13 +171,13 @@ namespace Sage.Instrumenting
                 {
                     isWriteable = true;
                 }
-                else if (qName == m_readableQualifierName || qName == m_keyQualifierName)
+                else if (qName == m_keyQualifierName)
                 {
-                    isReadOrKey = true;
+                    isKey = true;
                 }
             }
 
-            if (isReadOrKey == true || isWriteable == false)
+            if (isKey == true || isWriteable == false)
                 return true;
             else return false;
         }

@@ -17,16 +17,15 @@ namespace Sage.Instrumenting.Class
         public enum ACEFlags
         {
             /// <summary>
-            /// No values are given, so these members take 0 through 6 in order, and they are not
-            /// bit flags.
+            /// Bit flags, as WMI gives them in AceFlags.
             /// </summary>
-            ObjectInheritACE,
-            ContainerInheritACE,
-            NoPropogateInheritACE,
-            InheritOnlyACE,
-            InheritACE,
-            SuccessfulAccessACEFlag,
-            FailedAccessACEFlag
+            ObjectInheritACE = 0x01,
+            ContainerInheritACE = 0x02,
+            NoPropogateInheritACE = 0x04,
+            InheritOnlyACE = 0x08,
+            InheritACE = 0x10,
+            SuccessfulAccessACEFlag = 0x40,
+            FailedAccessACEFlag = 0x80
         }
 
         /// <summary>

@@ -883,10 +883,12 @@ namespace Sage.Instrumenting.Class
 			// The alias is built from the letter, e.g. drive "D" gives "driveD", so each drive
 			// opens under its own MCI device name.
 			string alias = String.Format("drive{0}", driveLetter);
-			// The device must be opened under the alias before the door command can refer to it;
-			// return codes are ignored, so a failed open or door command goes unreported.
+			// The device must be opened under the alias before the door command can refer to it,
+			// and is closed after it so the alias is free again; return codes are ignored, so a
+			// failed open or door command goes unreported.
 			mciSendString(String.Format("open {0}: type CDAudio alias {1}", driveLetter, alias), null, 0, IntPtr.Zero);
 			mciSendString(String.Format("set {0} door open", alias), null, 0, IntPtr.Zero);
+			mciSendString(String.Format("close {0}", alias), null, 0, IntPtr.Zero);
 		}
 		
 		/// <summary>
@@ -899,6 +901,7 @@ namespace Sage.Instrumenting.Class
 			string alias = String.Format("drive{0}", driveLetter);
 			mciSendString(String.Format("open {0}: type CDAudio alias {1}", driveLetter, alias), null, 0, IntPtr.Zero);
 			mciSendString(String.Format("set {0} door closed", alias), null, 0, IntPtr.Zero);
+			mciSendString(String.Format("close {0}", alias), null, 0, IntPtr.Zero);
 		}
 
 		/// <summary>

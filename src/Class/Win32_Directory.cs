@@ -18,17 +18,17 @@ namespace Sage.Instrumenting.Class
         {
             /// <summary>
             /// Several names share one value, for example FileReadData and FileListDirectory are
-            /// both 0. A value converted back to a name yields only one of them.
+            /// both 1. A value converted back to a name yields only one of them.
             /// </summary>
-            FileReadData = 0x000000,
-            FileListDirectory = 0x000000,
+            FileReadData = 0x000001,
+            FileListDirectory = 0x000001,
             /// <summary>
             /// Without [Flags], combined values print as plain numbers, but they can still be
             /// tested with bitwise AND.
             /// </summary>
-            FileWriteData = 0x000001,
-            FileAddFile = 0x000001,
-            FileAppendData = 0x000002,
+            FileWriteData = 0x000002,
+            FileAddFile = 0x000002,
+            FileAppendData = 0x000004,
             FileAddSubDirectory = 0x000004,
             FileReadExtAttrs = 0x000008,
             FileWriteExtAttrs = 0x000010,
@@ -43,10 +43,9 @@ namespace Sage.Instrumenting.Class
             WriteOwner = 0x080000,
             Synchronize = 0x100000,
             /// <summary>
-            /// This value has many bits set at once. Testing for it with AND matches almost any
-            /// nonzero mask.
+            /// The right to read and change the object's system access control list.
             /// </summary>
-            AAccessSystemSecurity = 0x11F01FF 
+            AAccessSystemSecurity = 0x1000000 
         }
         #endregion
 

@@ -170,7 +170,8 @@ namespace Sage.Instrumenting.Class
 
 		/// <summary>
 		/// Does nothing unless WMI or DriveInfo reports an optical drive. The open command creates
-		/// the alias that the set command addresses, so the two calls must stay in this order.
+		/// the alias that the set command addresses, so the two calls must stay in this order;
+		/// the close command then frees the alias.
 		/// </summary>
 		public void Eject()
 		{
@@ -180,6 +181,7 @@ namespace Sage.Instrumenting.Class
 				string driveAlias = string.Format("drive{0}", driveLetter);
 				Win32_LogicalDisk.mciSendString(string.Format("open {0}: type CDAudio alias {1}", driveLetter, driveAlias), null, 0, IntPtr.Zero);
 				Win32_LogicalDisk.mciSendString(string.Format("set {0} door open", driveAlias), null, 0, IntPtr.Zero);
+				Win32_LogicalDisk.mciSendString(string.Format("close {0}", driveAlias), null, 0, IntPtr.Zero);
 			}
 		}
 
@@ -194,6 +196,7 @@ namespace Sage.Instrumenting.Class
 				string driveAlias = string.Format("drive{0}", driveLetter);
 				Win32_LogicalDisk.mciSendString(string.Format("open {0}: type CDAudio alias {1}", driveLetter, driveAlias), null, 0, IntPtr.Zero);
 				Win32_LogicalDisk.mciSendString(string.Format("set {0} door closed", driveAlias), null, 0, IntPtr.Zero);
+				Win32_LogicalDisk.mciSendString(string.Format("close {0}", driveAlias), null, 0, IntPtr.Zero);
 			}
 		}
 

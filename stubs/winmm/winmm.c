@@ -2,10 +2,12 @@
  * Stand-in for winmm.dll's mciSendStringA, the Windows multimedia call that moves a CD tray.
  * It stands in where winmm.dll doesn't exist (off Windows): built as libwinmm.dll.so beside
  * the programs that load it, where .NET's DllImport("winmm.dll") finds it. It understands the
- * two commands its callers send:
+ * three commands its callers send:
  *   open X: type CDAudio alias A   opens drive X under alias A
  *   set A door open|closed         moves the tray of the drive opened as A
- * It returns 0, or an MCI error number for an unknown alias or a command it can't read.
+ *   close A                        closes the drive opened as A, freeing the alias
+ * It returns 0, or an MCI error number for an unknown alias, an alias already open or a
+ * command it can't read.
  * When the environment variable MCI_LOG names a file, each command and its result are
  * appended to it, one line each: "<command> => <result>".
  */
@@ -16,6 +18,7 @@
 
 #define MCIERR_UNRECOGNIZED_COMMAND 261
 #define MCIERR_INVALID_DEVICE_NAME 263
+#define MCIERR_DUPLICATE_ALIAS 289
 #define MAX_ALIASES 32
 #define MAX_NAME 64
 
@@ -41,15 +44,23 @@ static struct device *find_device(const char *alias)
 
 static int open_device(char drive, const char *alias)
 {
+    if (find_device(alias) != NULL)
+        return MCIERR_DUPLICATE_ALIAS;
+    if (m_deviceCount == MAX_ALIASES)
+        return MCIERR_INVALID_DEVICE_NAME;
+    struct device *device = &m_devices[m_deviceCount++];
+    snprintf(device->alias, MAX_NAME, "%s", alias);
+    device->drive = drive;
+    device->doorOpen = 0;
+    return 0;
+}
+
+static int close_device(const char *alias)
+{
     struct device *device = find_device(alias);
     if (device == NULL)
-    {
-        if (m_deviceCount == MAX_ALIASES)
-            return MCIERR_INVALID_DEVICE_NAME;
-        device = &m_devices[m_deviceCount++];
-        snprintf(device->alias, MAX_NAME, "%s", alias);
-    }
-    device->drive = drive;
+        return MCIERR_INVALID_DEVICE_NAME;
+    *device = m_devices[--m_deviceCount];
     return 0;
 }
 
@@ -76,6 +87,8 @@ static int run_command(const char *command)
             return MCIERR_UNRECOGNIZED_COMMAND;
         return 0;
     }
+    if (sscanf(command, "close %63s %1s", alias, rest) == 1)
+        return close_device(alias);
     return MCIERR_UNRECOGNIZED_COMMAND;
 }
 

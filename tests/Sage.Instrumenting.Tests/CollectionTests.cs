@@ -55,6 +55,15 @@ namespace Sage.Instrumenting.Tests
             Win32_ComputerSystemCollection systems = new Win32_ComputerSystemCollection();
             systems.Fetch();
             Assert.Equal(8589, Assert.Single(systems).GetNumMegabytesRam());
+
+            // AceFlags holds WMI's bits: here inherited (0x10) and container inherit (0x02).
+            StandIn.Add(StandIn.Define(StandIn.Cimv2, "Win32_ACE", ("AceFlags", CimType.UInt32)), ("AceFlags", 0x12));
+            Win32_ACECollection aces = new Win32_ACECollection();
+            aces.Fetch();
+            uint flags = Assert.Single(aces).AceFlags;
+            Assert.NotEqual(0u, flags & (uint)Win32_ACE.ACEFlags.InheritACE);
+            Assert.NotEqual(0u, flags & (uint)Win32_ACE.ACEFlags.ContainerInheritACE);
+            Assert.Equal(0u, flags & (uint)Win32_ACE.ACEFlags.ObjectInheritACE);
         }
 
         [Fact]

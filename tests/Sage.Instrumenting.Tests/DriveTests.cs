@@ -78,8 +78,8 @@ namespace Sage.Instrumenting.Tests
             disks['D'].Eject();
             disks['D'].Close();
             disks['C'].Eject();
-            Assert.Equal(new[] { "open D: type CDAudio alias driveD => 0", "set driveD door open => 0",
-                "open D: type CDAudio alias driveD => 0", "set driveD door closed => 0" }, File.ReadAllLines(m_mciLog));
+            Assert.Equal(new[] { "open D: type CDAudio alias driveD => 0", "set driveD door open => 0", "close driveD => 0",
+                "open D: type CDAudio alias driveD => 0", "set driveD door closed => 0", "close driveD => 0" }, File.ReadAllLines(m_mciLog));
 
             // Each disk's listener reports its own disk only.
             List<Win32_LogicalDisk> changed = new List<Win32_LogicalDisk>();
@@ -113,7 +113,7 @@ namespace Sage.Instrumenting.Tests
             Assert.False(drives.DoesPathMapToCDROMDevice(@"C:\Windows"));
 
             drive.Eject();
-            Assert.Equal(new[] { "open D: type CDAudio alias driveD => 0", "set driveD door open => 0" }, File.ReadAllLines(m_mciLog));
+            Assert.Equal(new[] { "open D: type CDAudio alias driveD => 0", "set driveD door open => 0", "close driveD => 0" }, File.ReadAllLines(m_mciLog));
 
             // A disc put into another drive is not this drive's change; taking this one's out is.
             drive.StartChangeListener();

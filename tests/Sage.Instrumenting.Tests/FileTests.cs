@@ -36,8 +36,10 @@ namespace Sage.Instrumenting.Tests
             ManagementClass file = StandIn.Define(StandIn.Cimv2, "CIM_DataFile", ("Name", CimType.String), ("FileSize", CimType.UInt64));
             StandIn.Add(file, ("Name", @"C:\Users\O'Brien\report.txt"), ("FileSize", 2048));
             StandIn.Add(file, ("Name", @"C:\Users\O'Brien\notes.txt"), ("FileSize", 10));
-            ManagementClass folder = StandIn.Define(StandIn.Cimv2, "Win32_Directory", ("Name", CimType.String), ("FileType", CimType.String));
-            StandIn.Add(folder, ("Name", @"C:\Users\O'Brien"), ("FileType", "File Folder"));
+            ManagementClass folder = StandIn.Define(StandIn.Cimv2, "Win32_Directory", ("Name", CimType.String), ("FileType", CimType.String),
+                ("AccessMask", CimType.UInt32));
+            // List and add-file rights, as WMI gives them: 0x1 and 0x2.
+            StandIn.Add(folder, ("Name", @"C:\Users\O'Brien"), ("FileType", "File Folder"), ("AccessMask", 0x3));
             StandIn.Add(folder, ("Name", @"C:\"), ("FileType", "Local Disk"));
 
             CIM_DataFileCollection files = new CIM_DataFileCollection(@"C:\Users\O'Brien\report.txt");
@@ -46,6 +48,10 @@ namespace Sage.Instrumenting.Tests
             Win32_DirectoryCollection folders = new Win32_DirectoryCollection(@"C:\Users\O'Brien");
             folders.Fetch();
             Assert.Equal("File Folder", Assert.Single(folders).FileType);
+            Win32_Directory.AccessRightsMask mask = folders[0].AccessMask;
+            Assert.NotEqual(0u, (uint)(mask & Win32_Directory.AccessRightsMask.FileListDirectory));
+            Assert.NotEqual(0u, (uint)(mask & Win32_Directory.AccessRightsMask.FileAddFile));
+            Assert.Equal(0u, (uint)(mask & Win32_Directory.AccessRightsMask.FileAddSubDirectory));
 
             CIM_DataFileCollection missing = new CIM_DataFileCollection(@"C:\Users\O'Brien\missing.txt");
             missing.Fetch();

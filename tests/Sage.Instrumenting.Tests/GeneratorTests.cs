@@ -69,7 +69,8 @@ namespace Sage.Instrumenting.Tests
         [Fact]
         public void SourceThatDoesNotCompileLeavesOnlyTheCollectionRow()
         {
-            ManagementClass gadget = StandIn.Define(StandIn.Cimv2, "Gadget_Odd", ("Name", CimType.String), ("Mystery", CimType.None));
+            // A property named as its class: C# gives no member its enclosing type's name.
+            ManagementClass gadget = StandIn.Define(StandIn.Cimv2, "Gadget_Odd", ("Name", CimType.String), ("Gadget_Odd", CimType.String));
             StandIn.Add(gadget, ("Name", "alpha"));
             StringWriter trace = new StringWriter();
             TextWriterTraceListener listener = new TextWriterTraceListener(trace);
