@@ -146,15 +146,14 @@ namespace Sage.Instrumenting.Class
         public bool GetSecurityDescriptor(out ManagementBaseObject descriptor)
         {
             descriptor = null;
-            bool preResult = false;
+            bool success = false;
 
-            ManagementBaseObject inParams = null;
             // The method's one parameter, Descriptor, is an out parameter: its entry starts null
             // and the call writes the descriptor into it.
-            object[] methodParams = new object[] { inParams };
+            object[] methodParams = new object[] { null };
 
             // The call returns ReturnValue; the descriptor is in the out parameter's entry.
-            InvokeMethod("GetSecurityDescriptor", methodParams, out preResult);
+            InvokeMethod("GetSecurityDescriptor", methodParams, out success);
             ManagementBaseObject outParams = methodParams[0] as ManagementBaseObject;
 
             if (outParams != null)

@@ -664,11 +664,11 @@ namespace Sage.Instrumenting.Class
             // call wrongly.
             if (DHCPEnabled == true)
             {
-                bool hasThrown = false;
+                bool success = false;
                 // The WMI method takes no input parameters, so null is passed as the argument
                 // list.
-                object returnCode = InvokeMethod("ReleaseDHCPLease", null, out hasThrown);
-                if (hasThrown == true)
+                object returnCode = InvokeMethod("ReleaseDHCPLease", null, out success);
+                if (success)
                 {
                     // Refresh reloads the lease fields, such as DHCPLeaseExpires and IPAddress,
                     // after the call.
@@ -698,9 +698,9 @@ namespace Sage.Instrumenting.Class
             // This has the same guard and result mapping as ReleaseDHCPLease.
             if (DHCPEnabled == true)
             {
-                bool hasThrown = false;
-                object returnCode = InvokeMethod("RenewDHCPLease", null, out hasThrown);
-                if (hasThrown == true)
+                bool success = false;
+                object returnCode = InvokeMethod("RenewDHCPLease", null, out success);
+                if (success)
                 {
                     Refresh();
                     // A zero return code converts to false, so the method returns true on success.

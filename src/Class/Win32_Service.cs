@@ -614,14 +614,14 @@ namespace Sage.Instrumenting.Class
                 startModeStr = "Automatic";
             }
 
-            bool preResult = false;
-            object result = InvokeMethod("ChangeStartMode", new object[] { startModeStr }, out preResult);
+            bool success = false;
+            object result = InvokeMethod("ChangeStartMode", new object[] { startModeStr }, out success);
             // The object is refreshed even when the call fails, so the properties reflect the
             // service's current state afterwards.
             Refresh();
 
             // Both a failed invocation and a missing return value are reported as UnknownFailure.
-            if (!preResult || result == null)
+            if (!success || result == null)
             {
                 return ChangeServiceStatus.UnknownFailure;
             }
@@ -637,11 +637,11 @@ namespace Sage.Instrumenting.Class
         /// </summary>
         public ChangeServiceStatus InterrogateService()
         {
-            bool preResult = false;
-            object result = InvokeMethod("InterrogateService", null, out preResult);
+            bool success = false;
+            object result = InvokeMethod("InterrogateService", null, out success);
             Refresh();
 
-            if (!preResult || result == null)
+            if (!success || result == null)
             {
                 return ChangeServiceStatus.UnknownFailure;
             }
@@ -661,11 +661,11 @@ namespace Sage.Instrumenting.Class
             }
             else if (State == ServiceState.Stopped || State == ServiceState.StopPending)
             {
-                bool preResult = false;
-                object result = InvokeMethod("StartService", null, out preResult);
+                bool success = false;
+                object result = InvokeMethod("StartService", null, out success);
                 Refresh();
 
-                if (!preResult || result == null)
+                if (!success || result == null)
                 {
                     return ChangeServiceStatus.UnknownFailure;
                 }
@@ -697,11 +697,11 @@ namespace Sage.Instrumenting.Class
             else if (State == ServiceState.Running || State == ServiceState.StartPending
                 || State == ServiceState.Paused || State == ServiceState.PausePending)
             {
-                bool preResult = false;
-                object result = InvokeMethod("StopService", null, out preResult);
+                bool success = false;
+                object result = InvokeMethod("StopService", null, out success);
                 Refresh();
 
-                if (!preResult || result == null)
+                if (!success || result == null)
                 {
                     return ChangeServiceStatus.UnknownFailure;
                 }
@@ -731,11 +731,11 @@ namespace Sage.Instrumenting.Class
             }
             else if (State == ServiceState.Running || State == ServiceState.StartPending)
             {
-                bool preResult = false;
-                object result = InvokeMethod("PauseService", null, out preResult);
+                bool success = false;
+                object result = InvokeMethod("PauseService", null, out success);
                 Refresh();
 
-                if (!preResult || result == null)
+                if (!success || result == null)
                 {
                     return ChangeServiceStatus.UnknownFailure;
                 }
@@ -753,11 +753,11 @@ namespace Sage.Instrumenting.Class
             // Only a fully paused service is resumed; a pause still pending gives UnknownFailure.
             if (State == ServiceState.Paused)
             {
-                bool preResult = false;
-                object result = InvokeMethod("ResumeService", null, out preResult);
+                bool success = false;
+                object result = InvokeMethod("ResumeService", null, out success);
                 Refresh();
 
-                if (!preResult || result == null)
+                if (!success || result == null)
                 {
                     return ChangeServiceStatus.UnknownFailure;
                 }
@@ -772,7 +772,7 @@ namespace Sage.Instrumenting.Class
         #endregion
 
         public Win32_Service(ManagementObject mo)
-            : base((mo))
+            : base(mo)
         {
             // Sets the refresh delay to 2000 for every service object.
             this.SetRefreshDelay(2000);
