@@ -635,7 +635,7 @@ namespace Sage.Instrumenting.Class
 
             // Both operands are UInt64, so the division is done before the cast to Int64. The
             // quotient is at most about 1.8e13, so the cast cannot overflow.
-            return (Int64)(TotalPhysicalMemory / (UInt64)1000000);
+            return (Int64)(TotalPhysicalMemory / 1000000);
         }
 
         #endregion

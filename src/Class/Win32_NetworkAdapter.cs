@@ -457,11 +457,8 @@ namespace Sage.Instrumenting.Class
 		public bool Enable()
 		{
 			bool success = false;
-			const string mName = (
-				"Enable");
-
 			// The method takes no arguments, so null is passed for the argument array.
-			object funcResult = InvokeMethod(mName, null, out success);
+			object funcResult = InvokeMethod("Enable", null, out success);
 			// True only when the call ran and returned 0, WMI's code for success; any other
 			// code is an error.
 			return (success && !Convert.ToBoolean(funcResult));
@@ -474,11 +471,8 @@ namespace Sage.Instrumenting.Class
 		public bool Disable()
 		{
 			bool success = false;
-			const string mName = (
-				"Disable");
-
 			// The method takes no arguments, so null is passed for the argument array.
-			object funcResult = InvokeMethod(mName, null, out success);
+			object funcResult = InvokeMethod("Disable", null, out success);
 			// True only when the call ran and returned 0, WMI's code for success.
 			return (success && !Convert.ToBoolean(funcResult));
 		}

@@ -9,8 +9,7 @@ namespace Sage.Instrumenting.Class
 		/// <summary>
 		/// Used as the FROM part of the query and as the class name for the property list lookup.
 		/// </summary>
-		private const string m_wmiClassName = (
-			 "Win32_NetworkConnection");
+		private const string m_wmiClassName = "Win32_NetworkConnection";
 
 		public Win32_NetworkConnectionCollection() : base()
 		{}

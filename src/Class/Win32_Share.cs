@@ -331,8 +331,7 @@ namespace Sage.Instrumenting.Class
             // Although the overload only uses its arguments, it still throws after deletion.
             checkDeleteStatus();
 
-            bool isSupported = ((accessMaskValue & (UInt32)maskToCheck) != 0);
-            return isSupported;
+            return ((accessMaskValue & (UInt32)maskToCheck) != 0);
         }
 
         public string GetShareTypeStr()
