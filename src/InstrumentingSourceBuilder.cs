@@ -33,10 +33,10 @@ namespace Sage.Instrumenting
 
             // Full type name of the generated collection class, for example
             // "MyNs.Win32_DiskCollection" for classNamespace "MyNs" and class "Win32_Disk".
-            string cc = string.Format("{0}.{1}Collection", classNamespace, wmiClassName);
+            string collectionTypeName = string.Format("{0}.{1}Collection", classNamespace, wmiClassName);
 
             // A null result leaves the data set with only the collection row added below.
-            object testObject = builder.BuildToObject("Sage.Temp", cc);
+            object collectionObject = builder.BuildToObject("Sage.Temp", collectionTypeName);
 
             //add initial row to collection in data set
             WmiDataSet.WmiCollectionRow collRow = wmiSet.WmiCollection.AddWmiCollectionRow(wmiNamespace, wmiClassName);
@@ -45,15 +45,15 @@ namespace Sage.Instrumenting
             // whatever rows were added before the failure.
             try
             {
-                if (testObject != null)
+                if (collectionObject != null)
                 {
-                    Type typObj = testObject.GetType();
+                    Type typObj = collectionObject.GetType();
 
                     //SafeFetch will fetch all the WMI objects in the collection
                     // so that we can iterate through them all.
                     typObj.InvokeMember("SafeFetch",
                         BindingFlags.InvokeMethod,
-                        null, testObject, null);
+                        null, collectionObject, null);
 
                     // Zero-based index of each WMI object within this collection, stored on its
                     // object row.
@@ -61,7 +61,7 @@ namespace Sage.Instrumenting
 
                     //cast collection of objects as an ICollection
                     //  so that it can be iterated
-                    foreach (object obj in (testObject as ICollection))
+                    foreach (object obj in (collectionObject as ICollection))
                     {
                         //for each object, add a row to the data set of objects
                         WmiDataSet.WmiObjectRow objRow = wmiSet.WmiObject.AddWmiObjectRow(i++, collRow);
